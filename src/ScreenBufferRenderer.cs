@@ -1,0 +1,62 @@
+using UnityEngine;
+
+public class ScreenBufferRenderer : MonoBehaviour
+{
+    public RenderTexture sceneBuffer;
+    public RenderTexture fogBuffer;
+	public Shader overlayShader;
+  public float density = 1.0f;
+
+	private Material copyMaterial;
+
+	private void Start()
+	{
+		this.copyMaterial = this.CheckShaderAndCreateMaterial(this.overlayShader);
+	}
+
+  /// <summary>
+  /// Returns null for a missing or unsupported shader, but only a missing shader disables the
+  /// component. DontSave keeps the material out of the saved scene.
+  /// </summary>
+  protected Material CheckShaderAndCreateMaterial(Shader s)
+  {
+		if (!(s))
+		{
+			Debug.Log("Missing shader in " + this.ToString());
+			this.enabled = false;
+			return null;
+		}
+
+		if (s.isSupported == false)
+		{
+			return null;
+		}
+
+		Material m = new Material(s);
+		m.hideFlags = HideFlags.DontSave;
+    if (m)
+    {
+      return m;
+    }
+    return null;
+  }
+
+  void OnRenderObject()
+  {
+    if (this.copyMaterial == null)
+    {
+      this.copyMaterial = this.CheckShaderAndCreateMaterial(this.overlayShader);
+    }
+    var UVTransform = new Vector4(1.0f, 0.0f, 0.0f, 1.0f);
+    this.copyMaterial.SetVector("_UV_Transform", UVTransform);
+    this.copyMaterial.SetFloat("_Intensity", this.density);
+    this.copyMaterial.SetTexture("_Shroud", this.fogBuffer);
+    this.copyMaterial.SetTexture("_MainTex", this.sceneBuffer);
+    // The fog composite is written into sceneBuffer, which is then drawn to screen.
+    Graphics.Blit(this.fogBuffer, this.sceneBuffer, this.copyMaterial);
+    // A negative height flips the image vertically, and the origin at (-w/2, h/2) centres it. For
+    // example, 1024x768 spans x -512..512 and y 384..-384.
+    var targetRect = new Rect(-(this.sceneBuffer.width / 2.0f), this.sceneBuffer.height / 2.0f, this.sceneBuffer.width, -(this.sceneBuffer.height));
+    Graphics.DrawTexture(targetRect, this.sceneBuffer);
+  }
+}
