@@ -34,7 +34,7 @@ namespace Assets.Scripts.Logic
 
     public override void OnTriggerEnter2D(Collider2D other)
     {
-      if (this.triggerExitedOnce && this.triggerOnce == true)
+      if (this.triggerEnteredOnce && this.triggerOnce == true)
       {
         return;
       }
