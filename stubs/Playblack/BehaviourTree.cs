@@ -65,7 +65,7 @@ namespace Playblack.BehaviourTree.Model.Task.Leaf
 
 namespace Playblack.BehaviourTree.Execution.Core
 {
-    public enum TaskStatus { RUNNING, SUCCEEDED, FAILED }
+    public enum TaskStatus { RUNNING, SUCCEEDED }
 
     public interface IBTExecutor { }
 

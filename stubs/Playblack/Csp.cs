@@ -24,9 +24,7 @@ namespace Playblack.Csp
     [AttributeUsage(AttributeTargets.Class)]
     public class OutputAware : Attribute
     {
-        public OutputAware(params string[] outputs) { Outputs = outputs; }
-
-        public string[] Outputs { get; }
+        public OutputAware(params string[] outputs) { }
     }
 
     /// <summary>One link that a scene sets: when the output fires, the target's input is called.</summary>

@@ -34,7 +34,7 @@ namespace UnityEngine
                 behaviour.started = true;
                 Send(behaviour, "Start");
             }
-            foreach (var behaviour in Running(objects))
+            foreach (var behaviour in Running(objects).Where(b => b.started))
                 Send(behaviour, "Update");
             foreach (var behaviour in Running(objects))
                 foreach (var routine in behaviour.coroutines.ToArray())
@@ -59,7 +59,7 @@ namespace UnityEngine
                 .Where(b => !b.destroyed && b.enabled);
 
         /// <summary>Calls the named method, public or private, of the behaviour's most derived class that has it.</summary>
-        public static object Send(MonoBehaviour behaviour, string message, object argument = null)
+        internal static object Send(MonoBehaviour behaviour, string message, object argument = null)
         {
             if (!messages.TryGetValue((behaviour.GetType(), message), out MethodInfo method))
             {
@@ -220,13 +220,7 @@ namespace UnityEngine
         static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
         static Collider2D[] colliders = new Collider2D[0];
 
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-        {
-            if (ignore)
-                ignoredLayers.UnionWith(new[] { (layer1, layer2), (layer2, layer1) });
-            else
-                ignoredLayers.ExceptWith(new[] { (layer1, layer2), (layer2, layer1) });
-        }
+        public static void IgnoreLayerCollision(int layer1, int layer2) => ignoredLayers.UnionWith(new[] { (layer1, layer2), (layer2, layer1) });
 
         /// <summary>The nearest enabled collider on a layer of the mask that the ray meets within the distance.</summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = ~4)
