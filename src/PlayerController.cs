@@ -213,6 +213,12 @@ public class PlayerController :  MonoBehaviour
 	{
     this.audioPlayer.Play();
 		this.dead = true;
+		// Update no longer moves the dead body, so the hook's pull and the last velocity stop here.
+		if (this.CurrentHook != null)
+		{
+			this.CurrentHook.BreakHook();
+		}
+		this.rigidBody.velocity = Vector2.zero;
 
 		if (fall)
 		{

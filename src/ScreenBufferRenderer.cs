@@ -15,8 +15,8 @@ public class ScreenBufferRenderer : MonoBehaviour
 	}
 
   /// <summary>
-  /// Returns null for a missing or unsupported shader, but only a missing shader disables the
-  /// component. DontSave keeps the material out of the saved scene.
+  /// Returns null for a missing or unsupported shader, and either disables the component.
+  /// DontSave keeps the material out of the saved scene, so OnDestroy destroys it.
   /// </summary>
   protected Material CheckShaderAndCreateMaterial(Shader s)
   {
@@ -29,6 +29,7 @@ public class ScreenBufferRenderer : MonoBehaviour
 
 		if (s.isSupported == false)
 		{
+			this.enabled = false;
 			return null;
 		}
 
@@ -52,11 +53,21 @@ public class ScreenBufferRenderer : MonoBehaviour
     this.copyMaterial.SetFloat("_Intensity", this.density);
     this.copyMaterial.SetTexture("_Shroud", this.fogBuffer);
     this.copyMaterial.SetTexture("_MainTex", this.sceneBuffer);
-    // The fog composite is written into sceneBuffer, which is then drawn to screen.
-    Graphics.Blit(this.fogBuffer, this.sceneBuffer, this.copyMaterial);
+    // The fog composite of sceneBuffer is written into a temporary buffer, which is then drawn to screen.
+    var compositeBuffer = RenderTexture.GetTemporary(this.sceneBuffer.width, this.sceneBuffer.height);
+    Graphics.Blit(this.sceneBuffer, compositeBuffer, this.copyMaterial);
     // A negative height flips the image vertically, and the origin at (-w/2, h/2) centres it. For
     // example, 1024x768 spans x -512..512 and y 384..-384.
     var targetRect = new Rect(-(this.sceneBuffer.width / 2.0f), this.sceneBuffer.height / 2.0f, this.sceneBuffer.width, -(this.sceneBuffer.height));
-    Graphics.DrawTexture(targetRect, this.sceneBuffer);
+    Graphics.DrawTexture(targetRect, compositeBuffer);
+    RenderTexture.ReleaseTemporary(compositeBuffer);
+  }
+
+  void OnDestroy()
+  {
+    if (this.copyMaterial)
+    {
+      Destroy(this.copyMaterial);
+    }
   }
 }

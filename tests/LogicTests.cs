@@ -219,7 +219,7 @@ public class LogicTests
     }
 
     [Fact]
-    public void FogIsBlittedOverTheSceneAndDrawnFlippedAndCentred()
+    public void SceneIsBlittedUnderTheFogAndDrawnFlippedAndCentred()
     {
         Play.Load("Empty");
         var renderer = new GameObject("Fog").AddComponent<ScreenBufferRenderer>();
@@ -228,11 +228,11 @@ public class LogicTests
         renderer.overlayShader = new Shader();
         renderer.density = 0.7f;
         PlayerLoop.Step();
-        Assert.Same(renderer.fogBuffer, Graphics.drawn[0].texture);
-        Assert.Same(renderer.sceneBuffer, Graphics.drawn[0].target);
+        Assert.Same(renderer.sceneBuffer, Graphics.drawn[0].texture);
+        Assert.NotSame(renderer.sceneBuffer, Graphics.drawn[0].target);
         Assert.Equal(0.7f, Graphics.drawn[0].material.GetFloat("_Intensity"));
         Assert.Equal(new Rect(-160, 120, 320, -240), Graphics.drawn[1].rect);
-        Assert.Same(renderer.sceneBuffer, Graphics.drawn[1].texture);
+        Assert.Same(Graphics.drawn[0].target, Graphics.drawn[1].texture);
     }
 
     [Fact]

@@ -110,11 +110,20 @@ public class PlayerTests
         Assert.False(Player.hasHook);
     }
 
-    [Fact]
-    public void PulledCrateStopsWhenItCollides()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void PulledCrateStopsWhenItCollides(bool crushing)
     {
         Play.Load("Main");
         var crate = GameObject.Find("Crate");
+        if (crushing)
+        {
+            Object.Destroy(crate);
+            crate = Scenes.Make("Crusher", -100, 0, null, "Pullable");
+            Scenes.Collider(crate, 6, false);
+            crate.AddComponent<FuncCrushing>().With("pullSpeed", 1f);
+        }
         Scenes.Collider(Scenes.Make("Block", -70, 10), 6, false);
         Play.Frames(30, "0,120");
         Play.Frames(1, "mouse0", "0,120");
@@ -164,8 +173,24 @@ public class PlayerTests
         Assert.True(Play.Find<AudioSource>("Death Sound").isPlaying);
         Assert.True(Play.Find<Animator>("Player").GetBool("IsDeadFalling"));
         Assert.Null(GameObject.Find("Flashlight"));
+        var body = Player.transform.position;
+        Play.Frames(10);
+        Assert.Equal(body.ToString(), Player.transform.position.ToString());
         Play.Frames(1, "e");
         Assert.Equal("Credits", Play.Scene);
+    }
+
+    [Fact]
+    public void PitStopsAPlayerTheHookDrags()
+    {
+        Play.Load("Main");
+        GameObject.Find("Pit").transform.position = new Vector3(0, 30, 0);
+        Play.Frames(30, "160,240");
+        Play.Frames(1, "mouse0");
+        Play.Frames(90);
+        Assert.True(Player.dead);
+        Assert.False(Player.hasHook);
+        Assert.InRange(Player.transform.position.y, 10, 30);
     }
 
     [Fact]

@@ -17,6 +17,9 @@ namespace UnityEngine
     public class RenderTexture : Texture
     {
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+
+        public static RenderTexture GetTemporary(int width, int height) => new RenderTexture(width, height, 0);
+        public static void ReleaseTemporary(RenderTexture temporary) { }
     }
 
     public class Sprite : Object { }

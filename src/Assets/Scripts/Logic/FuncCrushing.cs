@@ -17,8 +17,10 @@ namespace Assets.Scripts.Logic
         private bool triggerEnteredOnce;
         private bool triggerExitedOnce;
 
-        public void OnCollisionEnter2D(Collision2D other)
+        public override void OnCollisionEnter2D(Collision2D other)
         {
+            base.OnCollisionEnter2D(other);
+
             // With triggerOnce, only the first matching collision counts, even when it had nothing
             // to crush.
             if(triggerEnteredOnce && triggerOnce)

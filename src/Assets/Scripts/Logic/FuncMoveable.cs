@@ -51,7 +51,7 @@ namespace Assets.Scripts.Logic
     /// <summary>
     /// Any collision while a hook is attached breaks that hook.
     /// </summary>
-    private void OnCollisionEnter2D(Collision2D collision)
+    public virtual void OnCollisionEnter2D(Collision2D collision)
     {
       if (this.currentHook != null)
       {
