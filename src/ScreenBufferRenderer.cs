@@ -53,7 +53,8 @@ public class ScreenBufferRenderer : MonoBehaviour
     this.copyMaterial.SetFloat("_Intensity", this.density);
     this.copyMaterial.SetTexture("_Shroud", this.fogBuffer);
     this.copyMaterial.SetTexture("_MainTex", this.sceneBuffer);
-    // The fog composite of sceneBuffer is written into a temporary buffer, which is then drawn to screen.
+    // The fog composite of sceneBuffer is written into a temporary buffer, which is then drawn to
+    // screen.
     var compositeBuffer = RenderTexture.GetTemporary(this.sceneBuffer.width, this.sceneBuffer.height);
     Graphics.Blit(this.sceneBuffer, compositeBuffer, this.copyMaterial);
     // A negative height flips the image vertically, and the origin at (-w/2, h/2) centres it. For
