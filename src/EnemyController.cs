@@ -37,7 +37,7 @@ public class EnemyController : MonoBehaviour {
 		layerMask = ~layerMask;
 		// The ray starts 10 units toward the player so it does not hit the enemy's own collider.
 		// Beyond 160 units the player is never seen.
-		RaycastHit2D hit = Physics2D.Raycast((Vector2)(this.transform.position + playerDirection.normalized * 10), (Vector2)playerDirection, 160, layerMask);  //a simple raycast that checks if the player is inside an enemies line of sigth
+		RaycastHit2D hit = Physics2D.Raycast(this.transform.position + playerDirection.normalized * 10, playerDirection, 160, layerMask);  //a simple raycast that checks if the player is inside an enemies line of sigth
 		bool playerInSight = false;
 		if (hit)  //something is between enemy and player
 			playerInSight = hit.collider.tag == "Player" && Vector3.Dot(playerDirection, this.transform.up) > 0;  //hit object is the player and player is in the field of view

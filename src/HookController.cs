@@ -74,7 +74,7 @@ public class HookController : MonoBehaviour {
 			if (hookDirection.magnitude < 24) {
 				BreakHook();
 			} else {
-				player.Push((Vector2)(hookDirection.normalized * hookingSpeed), ForceMode2D.Impulse);
+				player.Push(hookDirection.normalized * hookingSpeed, ForceMode2D.Impulse);
 			}
 		} else if (hookState == HookState.Pulling) {  //hookshot is moving twoards player until collision with player - detection via hook colliders
 			Vector3 hookDirection = player.transform.position - this.transform.position;
@@ -86,7 +86,7 @@ public class HookController : MonoBehaviour {
 			} else {
 				// The pull direction was fixed at hit time, so it does not follow the player's
 				// movement.
-				pullObject.Push((Vector2)(pullVector.normalized * pullingSpeed), ForceMode2D.Impulse);
+				pullObject.Push(pullVector.normalized * pullingSpeed, ForceMode2D.Impulse);
 			}
 		}
 
@@ -137,7 +137,7 @@ public class HookController : MonoBehaviour {
 		for (int i = 0; i < numChainElements; i++) {
 			// perc goes from 0 up to (n-1)/n, so the links start at the player and stop just short
 			// of the hook.
-			float perc = (float)i / (float)numChainElements;
+			float perc = (float)i / numChainElements;
 			chainElements[i].transform.position = player.transform.position + direction * perc;
 		}
 	}

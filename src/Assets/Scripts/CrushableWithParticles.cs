@@ -9,7 +9,7 @@ namespace Assets.Scripts
 
         public void Crush(GameObject crusher)
         {
-            GameObject p = Instantiate(crushParticlesPrefab, transform.position, Quaternion.identity) as GameObject;
+            GameObject p = Instantiate(crushParticlesPrefab, transform.position, Quaternion.identity);
             ParticleSystem ps = p.GetComponent<ParticleSystem>();
             // The particle object is destroyed after one cycle of the system, so the effect
             // outlives this object.
