@@ -48,8 +48,7 @@ public class ScreenBufferRenderer : MonoBehaviour
     {
       this.copyMaterial = this.CheckShaderAndCreateMaterial(this.overlayShader);
     }
-    var UVTransform = new Vector4(1.0f, 0.0f, 0.0f, 1.0f);
-    this.copyMaterial.SetVector("_UV_Transform", UVTransform);
+    this.copyMaterial.SetVector("_UV_Transform", new Vector4(1.0f, 0.0f, 0.0f, 1.0f));
     this.copyMaterial.SetFloat("_Intensity", this.density);
     this.copyMaterial.SetTexture("_Shroud", this.fogBuffer);
     this.copyMaterial.SetTexture("_MainTex", this.sceneBuffer);
