@@ -18,23 +18,23 @@ namespace Assets.Scripts.Logic
     public void ChangeIntensity(string floatVal)
     {
       // Unparsable input leaves the intensity unchanged.
-      var intVal = -1.0f;
-      if (float.TryParse(floatVal, out intVal))
+      var intensity = -1.0f;
+      if (float.TryParse(floatVal, out intensity))
       {
-        this.sceneBufferMaterial.SetFloat("_Intensity", intVal);
+        this.sceneBufferMaterial.SetFloat("_Intensity", intensity);
       }
     }
 
     [InputFunc("ChangeIntensityOverTime", WithParameter = true)]
     public void ChangeIntensityOverTime(string floatVal)
     {
-      var intVal = -1.0f;
-      if (float.TryParse(floatVal, out intVal))
+      var intensity = -1.0f;
+      if (float.TryParse(floatVal, out intensity))
       {
         // Stopping by name first keeps a single fade running, so a new target replaces a fade in
         // progress. StopCoroutine(string) only finds coroutines started by name.
         this.StopCoroutine("FadeOverTime");
-        this.StartCoroutine("FadeOverTime", intVal);
+        this.StartCoroutine("FadeOverTime", intensity);
       }
     }
 
