@@ -94,30 +94,30 @@ public class HookController : MonoBehaviour {
 	}
 
 	//end of flight, hits a platform or a box
-	void OnCollisionEnter2D(Collision2D collider) {
+	void OnCollisionEnter2D(Collision2D collision) {
 		// Every collision stops the hook, even after extension has ended.
 		rb.velocity = Vector2.zero;
 		if (hookState == HookState.Extending) {
-			if (collider.gameObject.CompareTag("Hookable")) {
+			if (collision.gameObject.CompareTag("Hookable")) {
 				hookState = HookState.Hooking;
 				PlaySound(hookHitSound);
 				
 				StopExtendSound();
 				StartRetractSound();
-			} else if (collider.gameObject.CompareTag("Pullable")) {
-				pullObject = collider.gameObject.GetComponent<IPullable>();
+			} else if (collision.gameObject.CompareTag("Pullable")) {
+				pullObject = collision.gameObject.GetComponent<IPullable>();
 
 				if (pullObject != null) {
 					hookState = HookState.Pulling;
 
 					// The hook is parented to the crate so it rides along while the crate is
 					// pulled.
-					this.transform.SetParent(collider.gameObject.transform);
+					this.transform.SetParent(collision.gameObject.transform);
 					pullObject.StopMovement();
 					pullObject.OnHook(this);
 
 					// The pull vector is taken once, from the object toward the player.
-					pullVector = player.transform.position - collider.gameObject.transform.position;
+					pullVector = player.transform.position - collision.gameObject.transform.position;
 					PlaySound(hookHitSound);
 					
 					StopExtendSound();
