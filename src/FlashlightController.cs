@@ -63,7 +63,7 @@ public class FlashlightController : MonoBehaviour {
 		}
 	}
 
-	public void SetHightlight(bool set) {
+	public void SetHighlight(bool set) {
 		if (set)
 			flashlightSpriteRenderer.sprite = hightlighedSprite;
 		else

@@ -182,7 +182,7 @@ public class PlayerController :  MonoBehaviour
 			// same way.
 			this.flashlightController.transform.position = (this.transform.position + (this.transform.right * 8.0f) + this.transform.up * 3.0f);
 			this.flashlightController.transform.up = this.transform.up;
-			this.flashlightController.SetHightlight(false);
+			this.flashlightController.SetHighlight(false);
 
 			if (Input.GetMouseButtonDown(1))
 			{
@@ -195,7 +195,7 @@ public class PlayerController :  MonoBehaviour
 			// it up.
 			if ((this.flashlightController.transform.position - this.transform.position).magnitude < 24)
 			{
-				this.flashlightController.SetHightlight(true);
+				this.flashlightController.SetHighlight(true);
 
 				if (Input.GetMouseButtonDown(1))
 				{
@@ -204,7 +204,7 @@ public class PlayerController :  MonoBehaviour
 			}
 			else
 			{
-				this.flashlightController.SetHightlight(false);
+				this.flashlightController.SetHighlight(false);
 			}
 		}
 	}
