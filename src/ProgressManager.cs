@@ -32,7 +32,7 @@ public class ProgressManager : MonoBehaviour {
 		progress += Time.deltaTime;
 		if (isCredits) {
 			if (Input.GetKeyUp(KeyCode.Escape) || Input.GetKeyUp(KeyCode.Space) || Input.GetMouseButtonUp(0)) {  //skip intro
-				// Skipping jumps to just before the zoom-out phase instead of loading at once, so
+				// Skipping jumps to just before the zoom phase instead of loading at once, so
 				// the camera zoom still plays.
 				progress = 11;
 				isSkipping = true;
@@ -50,7 +50,7 @@ public class ProgressManager : MonoBehaviour {
 			if (progress > 11)
 				gameCamera.orthographicSize -= 100 * Time.deltaTime;
 		} else {
-			if (Input.GetKeyUp(KeyCode.Escape) || Input.GetKeyUp(KeyCode.Space) || Input.GetMouseButtonUp(0)) {  //skip intro
+			if (Input.GetKeyUp(KeyCode.Escape) || Input.GetKeyUp(KeyCode.Space) || Input.GetMouseButtonUp(0)) {  //skip ending
 				// Skipping the ending jumps past the last text window at 55 + 3 = 58, so the next
 				// check loads "Main" in the same frame.
 				progress = 66;
